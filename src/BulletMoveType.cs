@@ -1,0 +1,5 @@
+public enum BulletMoveType
+{
+    Bullet,
+    Rocket
+}

@@ -1,0 +1,8 @@
+public interface IEnemyDelegate
+{
+    void EnemyGone();
+
+    void EnemyDead();
+
+    void EnemyStart();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a block that can hold a tower.
+/// </summary>
+public interface ITowerBlock
+{
+}

@@ -1,0 +1,9 @@
+public enum WaveType
+{
+    Normal,
+    Fast,
+    Slow,
+    Boss,
+    NormalAndFast,
+    NormalAndStrong
+}
