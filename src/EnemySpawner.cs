@@ -12,12 +12,12 @@ public class EnemySpawner : MonoBehaviour
 	private IEnemyBuilder _enemyBuilder;
 	private IEnemyDelegate _enemyDelegate;
 
-	private List<EnemyType> _enemiesToSpawnList;
+	// Made here, not in Start: the menu demo sets the first wave while the level is still being built.
+	private List<EnemyType> _enemiesToSpawnList = new List<EnemyType>();
 
 	// Use this for initialization
 	void Start () 
 	{
-		_enemiesToSpawnList = new List<EnemyType>();
 		if (_movePointsKeeper != null)
 		{
 			_enemyBuilder = new EnemyBuilder(_movePointsKeeper, new Vector3(transform.position.x, transform.position.y, 0));

@@ -43,8 +43,8 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
 
 	public void StartGame()
 	{
-		var spawners = FindObjectsOfType<EnemySpawner>();
-		foreach (var spawner in spawners)
+		_enemySpawners = FindObjectsOfType<EnemySpawner>();
+		foreach (var spawner in _enemySpawners)
 		{
 			spawner.SetEnemyDelegate(this);
 			spawner.RemoveArrow();
@@ -106,8 +106,6 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
 		// Level 99 is read as the demo layout; this counter is reset each wave as in the real
 		// game.
 		TowerController.sShotsWithSoundWhileLastMoment = 0;
-		// _enemySpawners is never assigned in this class, so this branch and the 18 s repeat only
-		// run if it is set.
 		if (_enemySpawners != null)
 		{
 			Wave wave = _waveBuilder.CreateWave(1);
