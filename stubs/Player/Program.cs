@@ -40,14 +40,14 @@ public static class Program
     /// </summary>
     public static bool Run(string line)
     {
-        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
             return true;
         }
         switch (words[0])
         {
-            case "click" when words.Length == 3:
+            case "click" when words.Length == 3 && IsNumber(words[1]) && IsNumber(words[2]):
                 Engine.Click(Number(words[1]), Number(words[2]));
                 break;
             case "press" when words.Length == 2:
@@ -59,7 +59,7 @@ public static class Program
             case "key" when words.Length == 2 && Enum.TryParse(words[1], out KeyCode key):
                 Engine.Key(key);
                 break;
-            case "wait" when words.Length == 2:
+            case "wait" when words.Length == 2 && IsNumber(words[1]):
                 Engine.Wait(Number(words[1]));
                 break;
             case "show":
@@ -72,6 +72,11 @@ public static class Program
                 break;
         }
         return true;
+    }
+
+    private static bool IsNumber(string word)
+    {
+        return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
     }
 
     private static float Number(string word)
