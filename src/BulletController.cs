@@ -169,7 +169,7 @@ public class BulletController : MonoBehaviour
 
         if (abs >= 180)
         {
-           result = 360 - abs;
+           result = result > 0 ? result - 360 : result + 360;
         }
 
         return result;
