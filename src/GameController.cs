@@ -434,6 +434,9 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 			case WaveType.Slow:
 				nextEnemyType = EnemyType.Slow;
 				break;
+			case WaveType.Boss:
+				nextEnemyType = EnemyType.Boss;
+				break;
 			case WaveType.NormalAndFast:
 				nextEnemySecondType = EnemyType.Fast;
 				break;
