@@ -205,6 +205,7 @@ public class JobTests : SceneTest
     {
         Load("Menu");
 
+        Engine.Click(0f, 0f);
         Engine.Wait(2f);
         Assert.True(Enemies > 0);
         Engine.Wait(14f);

@@ -110,6 +110,21 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void Rocket_TurnsTheShortWayRoundTowardItsTarget()
+    {
+        Load("Game", 1);
+        Object.FindObjectOfType<LevelBuilder2d>().AddTower(TowerTypes.Rocket, 1, new Vector2Int(2, 4), true);
+        Enemy(-1.2f, -1.9f);
+        Assert.True(WaitFor(() => Shown("BulletRocket"), 3f));
+
+        // Heading -170 with the target at about 176: the short way is clockwise, past 180.
+        Transform rocket = GameObject.Find("BulletRocket").transform;
+        rocket.rotation = Quaternion.Euler(0f, 0f, -170f);
+        Engine.Wait(0.2f);
+        Assert.InRange(rocket.rotation.eulerAngles.z, 170f, 189.9f);
+    }
+
+    [Fact]
     public void Frost_BulletSlowsTheEnemyItHits()
     {
         Load("Game", 1);
@@ -134,6 +149,18 @@ public class RuleTests : SceneTest
         Assert.Equal(Constants.GetStartGold(2) - TowersHelper.GetPrice(TowerTypes.Simple, 2), Gold);
         Engine.Wait(1f);
         Assert.Equal("1 / 5", Text("Waves"));
+    }
+
+    [Fact]
+    public void WavePanel_TheBossWaveAnnouncesTheBossAndItsHealth()
+    {
+        Load("Game", 5);
+        Scenes.Set(Object.FindObjectOfType<GameController>(), "_currentWave", new WavesBuilder(5).GetMaxWave() - 1);
+        Build(3, 3, 1);
+        Engine.Wait(0.6f);
+
+        Assert.Equal("363", Text("Health1"));
+        Assert.Equal("enemy_boss", GameObject.Find("EnemyIcon1").GetComponent<UnityEngine.UI.Image>().sprite.name);
     }
 
     [Theory]
