@@ -305,11 +305,11 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 			_selectedTower.Activate();
 			_selectedTower.SetSelected(false);
 			_selectedTower = null;
-			if (!_gameStarted)
+			if (!_gameStarted && !IsInvoking("StartFirstWave"))
 			{
 				_interfaceController.RemoveHintAboutStartGame();
 				// Buying the first tower starts the level half a second later; _gameStarted stays
-				// false until then, so UpgradeTower can schedule it too.
+				// false until then, so UpgradeTower can schedule it too, once.
 				Invoke("StartFirstWave", 0.5f);
 			}
 
@@ -532,7 +532,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 				_tutorialState = 0;
 			}
 
-			if (!_gameStarted)
+			if (!_gameStarted && !IsInvoking("StartFirstWave"))
 			{
 				_interfaceController.RemoveHintAboutStartGame();
 				Invoke("StartFirstWave", 0.5f);

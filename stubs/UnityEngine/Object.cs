@@ -283,6 +283,16 @@ namespace UnityEngine
         {
             Engine.s_invokes.RemoveAll(i => i.Behaviour == this);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.s_invokes.RemoveAll(i => i.Behaviour == this && i.Method == methodName);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Engine.s_invokes.Exists(i => i.Behaviour == this && i.Method == methodName);
+        }
     }
 
     public class Transform : Component

@@ -51,13 +51,13 @@ public class JobTests : SceneTest
         Assert.True(preview.IsActivated());
         Assert.Equal(60, Gold);
         Assert.False(Shown("BuildPanel"));
-        Engine.Wait(1f);
-        Assert.Equal("1 / 5", Text("Waves"));
 
         ClickCell(2, 6);
         Press("Tower1", "Buy");
         Assert.Equal(20, Gold);
         Assert.Equal(2, Object.FindObjectsOfType<TowerController>().Count(t => t.IsActivated()));
+        Engine.Wait(1f);
+        Assert.Equal("1 / 5", Text("Waves"));
     }
 
     [Fact]
