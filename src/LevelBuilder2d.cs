@@ -271,6 +271,7 @@ public class LevelBuilder2d : MonoBehaviour
                 GameObject startPointHandler = Instantiate(startPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * (objectType - 10))));
                 EnemySpawner handler = startPointHandler.GetComponent<EnemySpawner>();
                 startPointRoad.transform.parent = cell.transform;
+                startPointHandler.transform.parent = cell.transform;
                 break;
             case 20:
             case 21:
@@ -278,6 +279,7 @@ public class LevelBuilder2d : MonoBehaviour
                 EndPoint point = Instantiate(endPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * (objectType - 20)))).GetComponent<EndPoint>();
                 _endPointPositions[objectType - 20] = currentPosition;
                 endPointRoad.transform.parent = cell.transform;
+                point.transform.parent = cell.transform;
                 break;
             default:
                 TowerTypes towerType = (TowerTypes)((objectType - 100) / 10);

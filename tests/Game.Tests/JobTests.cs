@@ -253,6 +253,8 @@ public class JobTests : SceneTest
         Load("Editor", 0);
         Engine.Key(KeyCode.R);
         ClickCell(1, 0);
+        ClickCell(1, 0);
+        Assert.Single(Object.FindObjectsOfType<EnemySpawner>());
         Engine.Key(KeyCode.Q);
         for (int column = 1; column < 10; column++)
         {
