@@ -39,8 +39,8 @@ public class NewWavePanelController : MonoBehaviour
         
         gameObject.SetActive(true);
         
-        // Each call queues its own Deactivate, so a second announcement within 3 seconds is hidden
-        // by the first call's timer.
+        // A new announcement restarts the 3 second timer of an earlier one.
+        CancelInvoke("Deactivate");
         Invoke("Deactivate", 3);
 
         // With one enemy kind, block 1 is centred. With two, the blocks sit 70 units either side
