@@ -71,7 +71,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	void Start ()
 	{
 		Vector2Int gridSize = new Vector2Int(11, 7);
-		// Array is sized [rows, columns] = [7, 11], yet indexed elsewhere as [x, y].
+		// Array is sized [rows, columns] = [7, 11]; a grid position's x is its row and y its column.
 		_gameObjectsGrid = new ITower[gridSize.y, gridSize.x];
 
 		Time.timeScale = 1;
