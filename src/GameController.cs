@@ -96,7 +96,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 		var levelFinished = GameData.GetData(DataKey.LevelFinished);
 		// The community-join check reuses isRateUsShowed; both names hold "not yet shown" (stored
 		// flag 0).
-		var levelFinishedEnough = levelFinished >= 10;
+		var levelFinishedEnough = levelFinished >= Constants.LEVEL_FINISHED_TO_SHOW_DEVELOPER_RATE_US;
 
 		var isRateUsShowed = GameData.GetData(DataKey.DeveloperRateUsShowed) == 0 ? true : false;
 
@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 
 				if (languageIsRussian)
 				{
-					var communityJoinLevelFinishedEnough = levelFinished >= 30;
+					var communityJoinLevelFinishedEnough = levelFinished >= Constants.LEVEL_FINISHED_TO_SHOW_DEVELOPER_COMMUNITY_JOIN;
 					isRateUsShowed = GameData.GetData(DataKey.DeveloperCommunityJoinShowed) == 0 ? true : false;
 
 					if (communityJoinLevelFinishedEnough && isRateUsShowed)
@@ -185,7 +185,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	void ResetValues()
 	{
 		_totalStars = GameData.GetData(DataKey.TotalStars);
-		_lives = 20;
+		_lives = Constants.LIVES_COUNT;
 		_gold = Constants.GetStartGold(SelectedLevel);
 		_currentWave = 0;
 
@@ -337,7 +337,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 		{
 			Time.timeScale = 0;
 			_interfaceController.ShowLooseScreen();
-			if (_admobHelper != null && SelectedLevel >= 3)
+			if (_admobHelper != null && SelectedLevel >= Constants.LEVEL_FINISHED_TO_START_SHOW_AD)
 			{
 				float random = Random.value;
 				if (random <= s_AdChance)
@@ -476,7 +476,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 			GameData.SetData(DataKey.LevelStars, SelectedLevel, stars);
 
 			_interfaceController.ShowWinScreen(stars, SelectedLevel);
-			if (_admobHelper != null && SelectedLevel >= 3)
+			if (_admobHelper != null && SelectedLevel >= Constants.LEVEL_FINISHED_TO_START_SHOW_AD)
 			{
 				float random = Random.value;
 				if (random <= s_AdChance)
@@ -607,10 +607,10 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	void CheckPauseAdToShow()
 	{
 		// At most one pause ad per level, and only after a life has been lost.
-		if (!_pauseAdWasShowed && _lives < 20)
+		if (!_pauseAdWasShowed && _lives < Constants.LIVES_COUNT)
 		{
 			_pauseAdWasShowed = true;
-			if (_admobHelper != null && SelectedLevel >= 3)
+			if (_admobHelper != null && SelectedLevel >= Constants.LEVEL_FINISHED_TO_START_SHOW_AD)
 			{
 				_admobHelper.ShowInterstitial();
 			}
@@ -641,8 +641,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	public void NextLevelClicked()
 	{
 		int nextLevel = SelectedLevel + 1;
-		int levelCount = 40;
-		if (nextLevel > levelCount)
+		if (nextLevel > Constants.LEVELS_COUNT)
 		{
 			MainMenuController.s_ShouldOpenLevelSelect = true;
 			GoMainMenu();

@@ -22,8 +22,7 @@ public class GameData
 	private static int CalculateTotalStars()
 	{
 		int numberOfStars = 0;
-		int levelsCount = 40;
-		for (int i = 1; i <= levelsCount; i++)
+		for (int i = 1; i <= Constants.LEVELS_COUNT; i++)
 		{
 			numberOfStars += GetData(DataKey.LevelStars, i);
 		}
