@@ -21,8 +21,6 @@ public class EditorGrid : MonoBehaviour, ILevelGridGeneratable {
     private float _timeToHideLineRenderer;
 
     void Start() {
-        float height = Camera.main.orthographicSize * 2;
-        float width = height / Screen.height * Screen.width;
     }
 
     void Update() {

@@ -22,14 +22,12 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
 	{
 		Time.timeScale = 1;
 
-		EditorGrid grid;
 		var gridObject = Instantiate(_levelGridPrefab);
-		grid = gridObject.GetComponent<EditorGrid>();
+		EditorGrid grid = gridObject.GetComponent<EditorGrid>();
 
 
-		LevelBuilder2d builder;
 		var builderObject = Instantiate(_levelBuilderPrefab);
-		builder = builderObject.GetComponent<LevelBuilder2d>();
+		LevelBuilder2d builder = builderObject.GetComponent<LevelBuilder2d>();
 		builder.Delegate = this;
 		builder.BuildTowersHelper = _towersHelper;
 		builder.LevelGrid = grid;
@@ -59,7 +57,7 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
 		
 	}
 
-	public UnityEngine.GameObject LevelBlockClicked()
+	public GameObject LevelBlockClicked()
 	{
 		return null;
 	}

@@ -90,7 +90,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 
 		if (GameData.GetData(DataKey.NoAd) != 1)
 		{
-			_admobHelper = GameObject.Find("AdMobHelper").gameObject.GetComponent<AdMobHelper>();
+			_admobHelper = GameObject.Find("AdMobHelper").GetComponent<AdMobHelper>();
 		}
 
 		var levelFinished = GameData.GetData(DataKey.LevelFinished);
@@ -98,7 +98,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 		// flag 0).
 		var levelFinishedEnough = levelFinished >= Constants.LEVEL_FINISHED_TO_SHOW_DEVELOPER_RATE_US;
 
-		var isRateUsShowed = GameData.GetData(DataKey.DeveloperRateUsShowed) == 0 ? true : false;
+		var isRateUsShowed = GameData.GetData(DataKey.DeveloperRateUsShowed) == 0;
 
 		if (levelFinishedEnough)
 		{
@@ -114,7 +114,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 				if (languageIsRussian)
 				{
 					var communityJoinLevelFinishedEnough = levelFinished >= Constants.LEVEL_FINISHED_TO_SHOW_DEVELOPER_COMMUNITY_JOIN;
-					isRateUsShowed = GameData.GetData(DataKey.DeveloperCommunityJoinShowed) == 0 ? true : false;
+					isRateUsShowed = GameData.GetData(DataKey.DeveloperCommunityJoinShowed) == 0;
 
 					if (communityJoinLevelFinishedEnough && isRateUsShowed)
 					{
@@ -298,7 +298,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	{
 		// Gold is charged before checking for a selected tower, so a call with no preview still
 		// deducts the price.
-		ChangeGold(-(TowersHelper.GetPrice(_towerTypeToBuild, 1)));
+		ChangeGold(-TowersHelper.GetPrice(_towerTypeToBuild, 1));
 
 		if (_selectedTower != null)
 		{
@@ -384,9 +384,6 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 
 	void SetupInterfaceWavesPanel()
 	{
-		Wave wave = _waveBuilder.CreateWave(1);
-		int enemyHealth = wave.enemyHealth;
-
 		_interfaceController.SetWave(0, _maxWave, 0, 0, 0, 0);
 	}
 
@@ -408,13 +405,6 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 			foreach (var spawner in _enemySpawners)
 			{
 				spawner.SetWave(wave, 1);
-			}
-
-			int nextWaveHealth = 0;
-			if (_currentWave < _maxWave)
-			{
-				Wave nextWave = _waveBuilder.CreateWave(_currentWave + 1);
-				nextWaveHealth = nextWave.enemyHealth;
 			}
 
 			int waveHealth = wave.enemyHealth;

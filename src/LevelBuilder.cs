@@ -45,12 +45,9 @@ public class LevelBuilder : MonoBehaviour
         LevelKeeper levelKeeper = new LevelKeeper();
         int[,] array = levelKeeper.GetLevel(LevelNumber);
 
-        float screenVerticalSize = Camera.main.orthographicSize * 2.0f;
-        float screenWidth = screenVerticalSize / Screen.height * Screen.width;
-
         // Shifts the grid so it is centred on the given offset; y grows downward in the array and
         // upward in world space, so rows are subtracted.
-        LevelPosition = new Vector2(-(float)width / 2.0f + LevelPosition.x, height / 2.0f - LevelPosition.y);
+        LevelPosition = new Vector2(-width / 2.0f + LevelPosition.x, height / 2.0f - LevelPosition.y);
 
         Vector3 endPosition = new Vector2(0, 0);
 

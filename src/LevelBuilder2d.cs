@@ -48,10 +48,6 @@ public class LevelBuilder2d : MonoBehaviour
 
         LevelGrid.GenerateGrid(_gridSize);
 
-        var camera = Camera.main;
-        float height = camera.orthographicSize * 2;
-        float width = height / Screen.height * Screen.width;
-
         // Centres the grid on the origin with row 0 at the top, e.g. a 10x6 grid starts at (-5, 3)
         // and row i, column j maps to (-5 + j + 0.5, 3 - i - 0.5).
         _levelPosition = new Vector2(-_gridSize.x / 2f, _gridSize.y / 2f);
@@ -168,7 +164,7 @@ public class LevelBuilder2d : MonoBehaviour
                 break;
             case 10:
             case 11:
-                var movePoint = (Vector2)pathFinder.GetMovePoint(1);
+                var movePoint = pathFinder.GetMovePoint(1);
                 int direction;
                 // Faces the spawner toward its first move point: 0 when the point is below, 2 when
                 // above, 1 when to the right, 3 when to the left, in steps of 90 degrees about z.
@@ -198,7 +194,7 @@ public class LevelBuilder2d : MonoBehaviour
                 break;
             case 20:
             case 21:
-                var lastMovePoint = (Vector2)pathFinder.GetLastMovePoint();
+                var lastMovePoint = pathFinder.GetLastMovePoint();
                 int newDirection;
                 // Faces the exit by where the route's last point lies, using the same 0-3 scheme
                 // as the start point.
@@ -222,7 +218,7 @@ public class LevelBuilder2d : MonoBehaviour
                     newDirection = 3;
                 }
                 createdObject = Instantiate(road, currentPosition, Quaternion.identity);
-                var endPointHandler = Instantiate(endPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * newDirection))).GetComponent<EndPoint>();
+                Instantiate(endPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * newDirection)));
                 _endPointPositions[objectType - 20] = currentPosition;
                 break;
             default:
@@ -269,7 +265,6 @@ public class LevelBuilder2d : MonoBehaviour
             case 11:
                 GameObject startPointRoad = Instantiate(road, currentPosition, Quaternion.identity);
                 GameObject startPointHandler = Instantiate(startPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * (objectType - 10))));
-                EnemySpawner handler = startPointHandler.GetComponent<EnemySpawner>();
                 startPointRoad.transform.parent = cell.transform;
                 startPointHandler.transform.parent = cell.transform;
                 break;
@@ -304,7 +299,6 @@ public class LevelBuilder2d : MonoBehaviour
     //Строим клетку на игровом поле
     public GameObject BuildCell(int objectType, Vector2Int gridPosition)
     {
-        Vector2Int newGridPosition = new Vector2Int(gridPosition.y - 1, _gridSize.x - gridPosition.x);
         Vector3 worldPosition = ConvertGridPositionToWorld(gridPosition);
 
 
@@ -316,7 +310,6 @@ public class LevelBuilder2d : MonoBehaviour
     /// </summary>
     public TowerController AddTower(TowerTypes towerType, int level, Vector2Int gridPosition, bool activate)
     {
-        Vector2Int newGridPosition = new Vector2Int(gridPosition.y - 1, _gridSize.x - gridPosition.x);
         Vector3 worldPosition = ConvertGridPositionToWorld(gridPosition);
 
         var tower = Instantiate(BuildTowersHelper.GetTowerPrefab(towerType));
