@@ -78,45 +78,45 @@ public class LevelBuilder : MonoBehaviour
                     // (value % 10) * 90 degrees, and 1TL preset towers.
                     case 0: //block
                         GameObject newBlock = Instantiate(block, position, Quaternion.identity);
-                        BlockController bControllerB = newBlock.GetComponent<BlockController>();
-                        bControllerB.SetDelegate(Delegate);
+                        BlockController blockController = newBlock.GetComponent<BlockController>();
+                        blockController.SetDelegate(Delegate);
                         break;
                     case 1: //road
                         GameObject newRoad = Instantiate(road, position, Quaternion.identity);
-                        BlockController bController = newRoad.GetComponent<BlockController>();
-                        bController.SetDelegate(Delegate);
-                        bController.SetupCancelClickMode();
+                        BlockController roadController = newRoad.GetComponent<BlockController>();
+                        roadController.SetDelegate(Delegate);
+                        roadController.SetupCancelClickMode();
                         break;
                     case 2: //rock
                          
                         // A rock sits on a block tile with cancel-click mode, so clicking it
                         // cancels selection instead of offering a build.
-                        GameObject block1 = Instantiate(block, position, Quaternion.identity);
-                        BlockController bController1 = block1.GetComponent<BlockController>();
-                        bController1.SetDelegate(Delegate);
-                        bController1.SetupCancelClickMode();
+                        GameObject rockBlock = Instantiate(block, position, Quaternion.identity);
+                        BlockController rockBlockController = rockBlock.GetComponent<BlockController>();
+                        rockBlockController.SetDelegate(Delegate);
+                        rockBlockController.SetupCancelClickMode();
                          
-                        GameObject newRock = Instantiate(rock, position, Quaternion.identity);
+                        Instantiate(rock, position, Quaternion.identity);
                         break;
                     case 10:
                     case 11:
                     case 12:
                     case 13:
-                        GameObject newRoad0 = Instantiate(road, position, Quaternion.identity);
-                        BlockController bController0 = newRoad0.GetComponent<BlockController>();
-                        bController0.SetDelegate(Delegate);
-                        bController0.SetupCancelClickMode();
+                        GameObject startRoad = Instantiate(road, position, Quaternion.identity);
+                        BlockController startRoadController = startRoad.GetComponent<BlockController>();
+                        startRoadController.SetDelegate(Delegate);
+                        startRoadController.SetupCancelClickMode();
                         Instantiate(startPoint, position, Quaternion.Euler(new Vector3(0, 0, 90 * (value - 10))));
                         break;
                     case 20:
                     case 21:
                     case 22:
                     case 23:
-                        GameObject newRoad1 = Instantiate(road, position, Quaternion.identity);
-                        BlockController bController1_ = newRoad1.GetComponent<BlockController>();
-                        bController1_.SetDelegate(Delegate);
-                        bController1_.SetupCancelClickMode();
-                        EndPoint ep = Instantiate(endPoint, position, Quaternion.Euler(new Vector3(0, 0, 90 * (value - 20)))).GetComponent<EndPoint>();
+                        GameObject endRoad = Instantiate(road, position, Quaternion.identity);
+                        BlockController endRoadController = endRoad.GetComponent<BlockController>();
+                        endRoadController.SetDelegate(Delegate);
+                        endRoadController.SetupCancelClickMode();
+                        Instantiate(endPoint, position, Quaternion.Euler(new Vector3(0, 0, 90 * (value - 20))));
                         // Kept to the last end cell found; with several end cells only the last in
                         // scan order remains.
                         endPosition = position;
@@ -142,25 +142,25 @@ public class LevelBuilder : MonoBehaviour
                     case 143:
                     case 144:
                     case 145:
-                        GameObject newBlock0 = Instantiate(block, position, Quaternion.identity);
-                        BlockController bController0_ = newBlock0.GetComponent<BlockController>();
-                        bController0_.SetDelegate(Delegate);
+                        GameObject towerBlock = Instantiate(block, position, Quaternion.identity);
+                        BlockController towerBlockController = towerBlock.GetComponent<BlockController>();
+                        towerBlockController.SetDelegate(Delegate);
                         // The tens digit is the tower type and the units digit the level, e.g. 132
                         // gives type 3 upgraded to 2.
                         GameObject tower = Instantiate(BuildTowersHelper.GetTowerPrefab((TowerTypes)((value - 100) / 10)));
                         tower.transform.position = position;
-                        TowerController tc = tower.GetComponent<TowerController>();
-                        tc.Activate();
-                        tc.Upgrade(value % 10);
-                        bController0_.SetTowerController(tc);
+                        TowerController towerController = tower.GetComponent<TowerController>();
+                        towerController.Activate();
+                        towerController.Upgrade(value % 10);
+                        towerBlockController.SetTowerController(towerController);
                         break;
 
                     // Unknown codes become plain road and are counted.
                     default:                        
-                        GameObject newRoad2 = Instantiate(road, position, Quaternion.identity);
-                        BlockController bController2 = newRoad2.GetComponent<BlockController>();
-                        bController2.SetDelegate(Delegate);
-                        bController2.SetupCancelClickMode();
+                        GameObject unknownRoad = Instantiate(road, position, Quaternion.identity);
+                        BlockController unknownRoadController = unknownRoad.GetComponent<BlockController>();
+                        unknownRoadController.SetDelegate(Delegate);
+                        unknownRoadController.SetupCancelClickMode();
                         count++;
                         break;
                 }
