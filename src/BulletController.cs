@@ -112,25 +112,25 @@ public class BulletController : MonoBehaviour
 
             // The turn per frame is proportional to the distance flown and doubled for steps under
             // 1 unit. For example, 42.5 × 0.33 × 2 gives about 28 degrees.
-            var speed = _rotateSpeed * distance;
+            var rotateAngle = _rotateSpeed * distance;
             if (distance < 1f)
             {
-                speed *= 2f;
+                rotateAngle *= 2f;
             }
             
             // When the remaining difference is within reach the rocket snaps to it, so it never
             // turns past the heading it is aiming for.
-            if (speed >= absDiff)
+            if (rotateAngle >= absDiff)
             {
                 _tr.Rotate(0f, 0f, diff);
             }
             else if (diff < 0f)
             {
-                _tr.Rotate(0f, 0f, -speed);
+                _tr.Rotate(0f, 0f, -rotateAngle);
             }
             else
             {
-                _tr.Rotate(0f, 0f, speed);
+                _tr.Rotate(0f, 0f, rotateAngle);
             }
 
             _angle = GetSignedAngle();

@@ -32,24 +32,24 @@ public class EnemyBuilder : IEnemyBuilder {
     /// Types without a case leave the name null, which makes the prefab load fail.
     /// </summary>
     public GameObject CreateEnemy(EnemyType type, int health, bool boss, IEnemyDelegate enemyDelegate) {
-        string enemyType = null;
+        string prefabName = null;
         
 		float speed = Constants.DEFAULT_ENEMY_SPEED * Constants.GetEnemySpeedMultipler(type);
         
         switch (type) {
             case EnemyType.Normal:
             case EnemyType.NormalWhileStrong:
-                enemyType = "enemyNormal"; break;
+                prefabName = "enemyNormal"; break;
             case EnemyType.Fast:
-                enemyType = "enemyFast"; break;  
+                prefabName = "enemyFast"; break;  
             case EnemyType.Slow:
-                enemyType = "enemySlow"; break;    
+                prefabName = "enemySlow"; break;    
             case EnemyType.Strong:
-                enemyType = "enemyStrong"; break;   
+                prefabName = "enemyStrong"; break;   
                 case EnemyType.Boss:
-                enemyType = "enemyBoss"; break;    
+                prefabName = "enemyBoss"; break;    
         }
-        GameObject prefab = (GameObject)Resources.Load("Enemies/" + enemyType, typeof(GameObject));
+        GameObject prefab = (GameObject)Resources.Load("Enemies/" + prefabName, typeof(GameObject));
     
         GameObject enemy = Object.Instantiate(prefab, GenerateSpawnPosition(), Quaternion.identity);
         EnemyController controller = enemy.GetComponent<EnemyController>();

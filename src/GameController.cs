@@ -47,7 +47,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	private EditorGrid _gridController;
 
 	private LevelBuilder2d _builder;
-	private ITower[,] _gameObjectsGrid;
+	private ITower[,] _towersGrid;
 
 	private bool _gameStarted = false;
 
@@ -72,7 +72,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	{
 		Vector2Int gridSize = new Vector2Int(11, 7);
 		// Array is sized [rows, columns] = [7, 11]; a grid position's x is its row and y its column.
-		_gameObjectsGrid = new ITower[gridSize.y, gridSize.x];
+		_towersGrid = new ITower[gridSize.y, gridSize.x];
 
 		Time.timeScale = 1;
 
@@ -94,15 +94,15 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 		}
 
 		var levelFinished = GameData.GetData(DataKey.LevelFinished);
-		// The community-join check reuses isRateUsShowed; both names hold "not yet shown" (stored
-		// flag 0).
+		// notShowedYet holds whether the rate-us screen, and later the community-join screen, is
+		// still to be shown (stored flag 0).
 		var levelFinishedEnough = levelFinished >= Constants.LEVEL_FINISHED_TO_SHOW_DEVELOPER_RATE_US;
 
-		var isRateUsShowed = GameData.GetData(DataKey.DeveloperRateUsShowed) == 0;
+		var notShowedYet = GameData.GetData(DataKey.DeveloperRateUsShowed) == 0;
 
 		if (levelFinishedEnough)
 		{
-			if (isRateUsShowed)
+			if (notShowedYet)
 			{
 				_developerRateUsScreen.SetActive(true);
 				GameData.SetData(DataKey.DeveloperRateUsShowed, 1);
@@ -114,9 +114,9 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 				if (languageIsRussian)
 				{
 					var communityJoinLevelFinishedEnough = levelFinished >= Constants.LEVEL_FINISHED_TO_SHOW_DEVELOPER_COMMUNITY_JOIN;
-					isRateUsShowed = GameData.GetData(DataKey.DeveloperCommunityJoinShowed) == 0;
+					notShowedYet = GameData.GetData(DataKey.DeveloperCommunityJoinShowed) == 0;
 
-					if (communityJoinLevelFinishedEnough && isRateUsShowed)
+					if (communityJoinLevelFinishedEnough && notShowedYet)
 					{
 						_developerCommunityJoinScreen.SetActive(true);
 						GameData.SetData(DataKey.DeveloperCommunityJoinShowed, 1);
@@ -136,21 +136,21 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 
 		// Earlier levels open fewer towers: levels 1-2 get 1, 3-4 get 2, 5-9 get 3, 10 and above
 		// get 4.
-		int showTowerUpgradeAt = 4;
+		int towersOpened = 4;
 		if (SelectedLevel <= 2)
 		{
-			showTowerUpgradeAt = 1;
+			towersOpened = 1;
 		}
 		else if (SelectedLevel <= 4)
 		{
-			showTowerUpgradeAt = 2;
+			towersOpened = 2;
 		}
 		else if (SelectedLevel < 10)
 		{
-			showTowerUpgradeAt = 3;
+			towersOpened = 3;
 		}
 
-		_interfaceController.SetTowerOpened(showTowerUpgradeAt);
+		_interfaceController.SetTowerOpened(towersOpened);
 		if (SelectedLevel == 1)
 		{
 			_tutorialState = 1;
@@ -287,7 +287,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 		_selectedTower = _builder.AddTower(_towerTypeToBuild, 1, _selectedGridCellPosition, false);
 		_selectedTower.SetSelected(true);
 		Debug.Log(_selectedGridCellPosition);
-		_gameObjectsGrid[_selectedGridCellPosition.x, _selectedGridCellPosition.y] = _selectedTower;
+		_towersGrid[_selectedGridCellPosition.x, _selectedGridCellPosition.y] = _selectedTower;
 
 		_interfaceController.HighlightTowerButton(type);
 
@@ -577,17 +577,17 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 	void RemoveTowerFromTowersArray(ITower towerToRemove)
 	{
 		// Linear scan; clears only the first matching cell.
-		int row = _gameObjectsGrid.GetLength(0);
-		int collumn = _gameObjectsGrid.GetLength(1);
+		int rows = _towersGrid.GetLength(0);
+		int columns = _towersGrid.GetLength(1);
 
-		for (int i = 0; i < row; i++)
+		for (int i = 0; i < rows; i++)
 		{
-			for (int j = 0; j < collumn; j++)
+			for (int j = 0; j < columns; j++)
 			{
-				ITower tower = _gameObjectsGrid[i, j];
+				ITower tower = _towersGrid[i, j];
 				if (towerToRemove == tower)
 				{
-					_gameObjectsGrid[i, j] = null;
+					_towersGrid[i, j] = null;
 					return;
 				}
 			}
@@ -671,7 +671,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 		// button.
 		if (type == BlockType.Road || (type >= BlockType.Spawn1 && type <= BlockType.Spawn4))
 		{
-			ITower tower = _gameObjectsGrid[gridPosition.x, gridPosition.y];
+			ITower tower = _towersGrid[gridPosition.x, gridPosition.y];
 			if (tower != null && tower.IsGameObjectActive())
 			{
 				if (tower.IsActivated())
@@ -680,7 +680,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 					{
 						_interfaceController.CancelBuildButton();
 						_interfaceController.ShowCurrentTowerPanelWithUpgradePrice(position, TowersHelper.GetPrice(tower.GetTowerType(), tower.GetLevel() + 1), TowersHelper.GetSellPrice(tower.GetTowerType(), tower.GetLevel()), tower.GetAttackDamage(), tower.GetAttackDelay(), tower.GetSlowRatio());
-						SelectTower(_gameObjectsGrid[gridPosition.x, gridPosition.y]);
+						SelectTower(_towersGrid[gridPosition.x, gridPosition.y]);
 					}
 					else
 					{
@@ -774,7 +774,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 
 	public void TowerWasBuilt(ITower tower, Vector2Int gridPosition)
 	{
-		_gameObjectsGrid[gridPosition.x, gridPosition.y] = tower;
+		_towersGrid[gridPosition.x, gridPosition.y] = tower;
 	}
 
 	public void LevelBuildingFinished(int spawnPointsCount)

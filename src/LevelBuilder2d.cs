@@ -41,10 +41,10 @@ public class LevelBuilder2d : MonoBehaviour
     {
         _endPointPositions = new Vector3[4];
 
-        // Row-major field: water[row].cells[column], so the grid width comes from the first row
+        // Row-major field: field[row].cells[column], so the grid width comes from the first row
         // and the height from the row count; an empty field throws here.
-        LevelData.CellsRow[] water = _levelData.field;
-        _gridSize = new Vector2Int(water[0].cells.Length, water.Length);
+        LevelData.CellsRow[] field = _levelData.field;
+        _gridSize = new Vector2Int(field[0].cells.Length, field.Length);
 
         LevelGrid.GenerateGrid(_gridSize);
 
@@ -102,12 +102,12 @@ public class LevelBuilder2d : MonoBehaviour
                 }
                 else
                 {
-                    cellType = water[i].cells[j];
+                    cellType = field[i].cells[j];
                 }
                 // Types 10..21 cover both start points (10, 11) and end points (20, 21); the route
                 // index is the last digit, so 21 maps to pathFinders[1].
-                bool isStartPoint = cellType >= 10 && cellType <= 21;
-                if (isStartPoint)
+                bool isRoutePoint = cellType >= 10 && cellType <= 21;
+                if (isRoutePoint)
                 {
                     CreateObjectAtPosition(cellType, currentPosition, new Vector2Int(i, j), pathFinders[cellType % 10]);
                 }
