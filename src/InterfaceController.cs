@@ -379,8 +379,8 @@ public class InterfaceController : MonoBehaviour
         float newHeight = buttonImage.sprite.rect.size.y;
         // Scales the new sprite to the button's current height while keeping the sprite's aspect
         // ratio, e.g. height 80 with a 40x60 sprite gives 53.3x80.
-        float kH = oldHeight / newHeight;
-        buttonImage.rectTransform.sizeDelta = buttonImage.sprite.rect.size * kH;
+        float heightScale = oldHeight / newHeight;
+        buttonImage.rectTransform.sizeDelta = buttonImage.sprite.rect.size * heightScale;
     }
     
     public void RestartButton()
